@@ -1,7 +1,6 @@
 using ZwSoft.ZwCAD.Runtime;
 using ZwSoft.ZwCAD.DatabaseServices;
 using System.Collections.Generic;
-using ZwSoft.ZwCAD.GraphicsInterface;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.EditorInput;
 
