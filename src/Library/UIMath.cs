@@ -27,7 +27,7 @@ namespace Library
 
         /// <summary>
         /// Unlike Math.Atan2, π is always subtracted for negative x, so results fall in (-3π/2,
-        /// π/2]. x of 0 returns ±π, or 0 when both are 0.
+        /// π/2]. x of 0 returns ±π/2, or 0 when both are 0.
         /// </summary>
         public static double Atan(double y, double x)
         {
@@ -42,11 +42,11 @@ namespace Library
             }
             else if (y > 0)
             {
-                return Math.PI;
+                return Math.PI / 2;
             }
             else if (y < 0)
             {
-                return -Math.PI;
+                return -Math.PI / 2;
             }
             else
             {
