@@ -1,11 +1,13 @@
 // Stand-in for ZWCAD's .NET API (ZwSoft.ZwCAD.DatabaseServices): a plain drawing database in memory,
 // with only the members that the plug-in, its start and its tests call. Every object gets a number
 // when it is added; that number is its id as the start prints it and the prompts take it. Changes
-// take effect at once: a transaction that ends without Commit is not rolled back (no undo is rebuilt).
+// take effect at once; a transaction disposed without Commit puts back the fields of what it opened
+// for write (a nested transaction's commit is not handed on to the outer one; no undo is rebuilt).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.Geometry;
 
@@ -51,6 +53,20 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public ObjectId OwnerId { get; internal set; }
         public void Erase() { IsErased = true; }
         public void Dispose() { }
+
+        internal DBObject Copy() { return (DBObject)MemberwiseClone(); }
+
+        /// <summary>Sets every field back to the value that a Copy of this object holds.</summary>
+        internal void PutBack(DBObject copy)
+        {
+            for (Type t = GetType(); t != null; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    f.SetValue(this, f.GetValue(copy));
+                }
+            }
+        }
     }
 
     public abstract class Entity : DBObject
@@ -215,11 +231,21 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public class Transaction : IDisposable
     {
         TransactionManager _manager;
+        /// <summary>Each object opened for write, with a copy of it as it was then.</summary>
+        readonly Dictionary<DBObject, DBObject> _before = new Dictionary<DBObject, DBObject>();
         internal Transaction(TransactionManager manager) { _manager = manager; }
 
-        public DBObject GetObject(ObjectId id, OpenMode mode) { return id.Object; }
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) { return id.Object; }
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer) { return id.Object; }
+        public DBObject GetObject(ObjectId id, OpenMode mode) { return GetObject(id, mode, false); }
+        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) { return GetObject(id, mode, openErased, false); }
+
+        /// <summary>An erased object opens only with openErased.</summary>
+        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
+        {
+            DBObject obj = id.Object;
+            if (obj != null && obj.IsErased && !openErased) { throw new InvalidOperationException("eWasErased"); }
+            if (obj != null && mode == OpenMode.ForWrite && _manager != null && !_before.ContainsKey(obj)) { _before[obj] = obj.Copy(); }
+            return obj;
+        }
         public void AddNewlyCreatedDBObject(DBObject obj, bool add) { }
 
         /// <summary>Ends the transaction; ending it again does nothing.</summary>
@@ -228,9 +254,15 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             if (_manager == null) { return; }
             _manager.Active.Remove(this);
             _manager = null;
+            _before.Clear();
         }
 
-        public void Dispose() { Commit(); }
+        /// <summary>Ends the transaction; what it opened for write since is put back unless it was committed.</summary>
+        public void Dispose()
+        {
+            foreach (KeyValuePair<DBObject, DBObject> pair in _before) { pair.Key.PutBack(pair.Value); }
+            Commit();
+        }
     }
 
     public static class HostApplicationServices

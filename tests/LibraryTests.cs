@@ -86,17 +86,20 @@ namespace Multitool.Tests
         }
 
         [Fact]
-        public void ActiveTransaction_BorrowsTopTransactionElseStartsOwn()
+        public void ActiveTransaction_BorrowsTopTransactionElseStartsOwnAndEndsIt()
         {
             Database db = Drawing.Open();
             using (Transaction top = db.TransactionManager.StartTransaction())
             {
                 Assert.Same(top, new ActiveTransaction().GetOrCreate());
-                Assert.Equal(1, db.TransactionManager.NumberOfActiveTransactions);
+                Assert.False(new Block(Drawing.References(db)[0]).IsDynamic());
+                Assert.Same(top, db.TransactionManager.TopTransaction);
             }
-            Transaction own = new ActiveTransaction().GetOrCreate();
-            Assert.Same(own, db.TransactionManager.TopTransaction);
-            own.Dispose();
+            using (ActiveTransaction atr = new ActiveTransaction())
+            {
+                Assert.Same(atr.GetOrCreate(), db.TransactionManager.TopTransaction);
+            }
+            Assert.Equal(0, db.TransactionManager.NumberOfActiveTransactions);
         }
 
         [Fact]

@@ -81,14 +81,14 @@ namespace Multitool
                         Vector3d normDist = new Vector3d(d.X / _reference.ScaleFactors.X, d.Y / _reference.ScaleFactors.Y, d.Z / _reference.ScaleFactors.Z);
                         Matrix3d.Displacement(d);
                         moveReferences(tr, normDist);
+                        tr.Commit();
                     }
                     catch (Exception e)
                     {
-                        // Errors inside the transaction are printed, but Commit still runs
-                        // afterwards.
+                        // Errors inside the transaction are printed, and the transaction ends
+                        // without a commit, so nothing of the move is kept.
                         ZWLibrary.ZWPrinter.Print(e);
                     }
-                    tr.Commit();
                 }
             }
             catch (Exception e)

@@ -27,17 +27,19 @@ namespace Multitool
             ErrorStatus es = Initialize();
             if(es!= ErrorStatus.OK) return es;
             // Empty selections and factors within 1e-6 of zero are refused with NoDatabase.
-            if (!IsInitialized()) { return ErrorStatus.NoDatabase; }
+            if (!IsInitialized()) { _tr.Dispose(); return ErrorStatus.NoDatabase; }
             try
             {
                 es = Evaluate();
             }
             catch (Exception e)
             {
+                // After an exception the transaction ends without a commit, so references scaled
+                // before the failure are put back.
                 ZWLibrary.ZWPrinter.Print(e);
+                _tr.Dispose();
+                return ErrorStatus.NoDatabase;
             }
-            // Commit runs even after an exception, so references scaled before the failure stay
-            // scaled.
             Finalize();
             return es;
         }
@@ -86,8 +88,9 @@ namespace Multitool
         Transaction _tr;
         private ErrorStatus Evaluate(ObjectId id)
         {
-            // An id that is not a block reference gives null here and throws on the next line.
+            // An id that is not a block reference gives null here and is skipped with NoDatabase.
             BlockReference r = _tr.GetObject(id, OpenMode.ForWrite) as BlockReference;
+            if (r == null) { return ErrorStatus.NoDatabase; }
 
             Geometry.Scale3d scale = r.ScaleFactors;
             // All three axes are multiplied uniformly, e.g. scale (2,3,1) times 1.5 gives

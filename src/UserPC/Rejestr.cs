@@ -20,7 +20,10 @@ namespace UserPC
                 throw new System.Collections.Generic.KeyNotFoundException(path);
             }
 
-            return (string)rk.GetValue(val);
+            string text = (string)rk.GetValue(val);
+
+            rk.Close();
+            return text;
         }
 
         /// <summary>

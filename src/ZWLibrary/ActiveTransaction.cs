@@ -7,7 +7,7 @@ using ZwSoft.ZwCAD.Runtime;
 namespace ZWLibrary
 {
 //Klasa ułatwia stosowanie okresu istnienia obiektu Transaction
-    public class ActiveTransaction
+    public class ActiveTransaction : System.IDisposable
     {
         Transaction _tr;
         Transaction _newTr;
@@ -54,14 +54,17 @@ namespace ZWLibrary
         }
 
         /// <summary>
-        /// Commits only a transaction that this instance started itself, never one it borrowed from
-        /// the top of the stack.
+        /// Commits and ends only a transaction that this instance started itself, never one it
+        /// borrowed from the top of the stack.
         /// </summary>
-        ~ActiveTransaction()
+        void System.IDisposable.Dispose()
         {
             if (_newTr != null)
             {
                 _newTr.Commit();
+                _newTr.Dispose();
+                _newTr = null;
+                _tr = null;
             }
         }
 

@@ -21,7 +21,7 @@ namespace ZWLibrary
             Point3d positiveY = p1 + Vector3d.YAxis;
             Point3d negativeY = p1 - Vector3d.YAxis;
 
-            if (p2.DistanceTo(positiveY) < p2.DistanceTo(negativeY))
+            if (p2.DistanceTo(positiveY) <= p2.DistanceTo(negativeY))
             {
                 return angle;
             }

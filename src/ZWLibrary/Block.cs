@@ -165,7 +165,7 @@ namespace ZWLibrary
         /// </summary>
         public string GetAttributeValue(string tag, Transaction tr)
         {
-            var acBlkRef = tr.GetObject(_id, OpenMode.ForWrite, false) as BlockReference;
+            var acBlkRef = tr.GetObject(_id, OpenMode.ForRead, false) as BlockReference;
             if (acBlkRef == null)
             {
                 throw new NullReferenceException();
@@ -173,7 +173,7 @@ namespace ZWLibrary
 
             foreach (ObjectId id in acBlkRef.AttributeCollection)
             {
-                var acAttRef = tr.GetObject(id, OpenMode.ForWrite, false) as AttributeReference;
+                var acAttRef = tr.GetObject(id, OpenMode.ForRead, false) as AttributeReference;
                 if (acAttRef == null)
                 {
                     continue;
@@ -224,7 +224,7 @@ namespace ZWLibrary
         /// </summary>
         public bool HasAttribute(string tag, Transaction tr)
         {
-            var acBlkRef = tr.GetObject(_id, OpenMode.ForWrite, false) as BlockReference;
+            var acBlkRef = tr.GetObject(_id, OpenMode.ForRead, false) as BlockReference;
             if (acBlkRef == null)
             {
                 throw new NullReferenceException();
@@ -232,7 +232,7 @@ namespace ZWLibrary
 
             foreach (ObjectId id in acBlkRef.AttributeCollection)
             {
-                var acAttRef = tr.GetObject(id, OpenMode.ForWrite, false) as AttributeReference;
+                var acAttRef = tr.GetObject(id, OpenMode.ForRead, false) as AttributeReference;
                 if (acAttRef == null)
                 {
                     continue;
@@ -253,13 +253,9 @@ namespace ZWLibrary
         /// </summary>
         internal bool IsDynamic()
         {
-            ActiveTransaction atr = new ActiveTransaction();
-
-            using (var tr = atr.GetOrCreate()) 
+            using (ActiveTransaction atr = new ActiveTransaction())
             {
-                bool val = _isDynamic(tr);
-                tr.Dispose();
-                return val;
+                return _isDynamic(atr.GetOrCreate());
             }
 
         }
@@ -270,7 +266,6 @@ namespace ZWLibrary
 
             if (acCurBlockRef.IsDynamicBlock)
             {
-                tr.Dispose();
                 return true;
             }
 
