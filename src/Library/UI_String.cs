@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Library;
 
 //Metody rozszerzające klasę String
 

@@ -79,7 +79,6 @@ namespace Multitool
                         // The world offset is divided per axis by the reference scale, e.g. offset
                         // (10,4,0) on scale (2,2,1) gives (5,2,0) in block units.
                         Vector3d normDist = new Vector3d(d.X / _reference.ScaleFactors.X, d.Y / _reference.ScaleFactors.Y, d.Z / _reference.ScaleFactors.Z);
-                        Matrix3d.Displacement(d);
                         moveReferences(tr, normDist);
                         tr.Commit();
                     }
@@ -157,8 +156,7 @@ namespace Multitool
             {
                 // Block rotation in radians, subtracted from Alfa to undo the reference's
                 // rotation.
-                Double beta = _reference.Rotation;
-                return beta;
+                return _reference.Rotation;
             }
         }
     }

@@ -50,10 +50,7 @@ namespace Multitool
        
         ErrorStatus Initialize()
         {
-            // Only the transaction is used; doc, editor and database are read but not kept.
             ZwSoft.ZwCAD.ApplicationServices.Document doc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-            ZwSoft.ZwCAD.EditorInput.Editor ed = doc.Editor;
-            Database db = doc.Database;
             _tr = doc.TransactionManager.StartTransaction();
             return ErrorStatus.OK;
         }

@@ -17,10 +17,7 @@ namespace QUATEZO
             numberFormatInfo.NumberDecimalSeparator = decSeparator;
             numberFormatInfo.NumberDecimalDigits = precision;
             numberFormatInfo.NumberGroupSeparator = "";
-            String format = "F";
-            string temp =  val.ToString(format, numberFormatInfo);
-
-            return temp;
+            return val.ToString("F", numberFormatInfo);
 
         }
 

@@ -42,9 +42,6 @@ namespace ZWLibrary
         {
             items = new ObjectIdCollection();
 
-            var acDoc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-            var Db = acDoc.Database;
-
             // The direct cast throws InvalidCastException when the id is not a block reference.
             // The null check below only catches a null result from GetObject.
             BlockReference acBlkRef = (BlockReference)tr.GetObject(_id, OpenMode.ForRead, false);
@@ -63,8 +60,7 @@ namespace ZWLibrary
                 acBlkRef.Explode(acDBObjColl);
                 foreach (DBObject acEnt in acDBObjColl)
                 {
-                    Entity temp = acEnt as Entity;
-                    acCurSpaceBlkTblRec.AppendEntity(temp);
+                    acCurSpaceBlkTblRec.AppendEntity(acEnt as Entity);
                     tr.AddNewlyCreatedDBObject(acEnt, true);
                     items.Add(acEnt.ObjectId);
                 }
@@ -97,8 +93,7 @@ namespace ZWLibrary
                         acBlkRef.Explode(acDBObjColl);
                         foreach (DBObject acEnt in acDBObjColl)
                         {
-                            Entity temp = acEnt as Entity;
-                            acCurSpaceBlkTblRec.AppendEntity(temp);
+                            acCurSpaceBlkTblRec.AppendEntity(acEnt as Entity);
                             tr.AddNewlyCreatedDBObject(acEnt, true);
                             items.Add(acEnt.ObjectId);
                         }
