@@ -62,15 +62,15 @@ namespace Library
 
             // Halving the vector does not change its direction, so the angle equals the one from
             // the full start-to-end vector.
-            ZwSoft.ZwCAD.Geometry.Vector3d midPoint = new
+            ZwSoft.ZwCAD.Geometry.Vector3d halfVector = new
             ZwSoft.ZwCAD.Geometry.Vector3d((endPoint.X - startPoint.X) / 2.0f,
                (endPoint.Y - startPoint.Y) / 2.0f, (endPoint.Z - startPoint.Z) / 2.0f);
-            double xCos = midPoint.DotProduct(xdir);
+            double xCos = halfVector.DotProduct(xdir);
             ZwSoft.ZwCAD.Geometry.Vector3d wzdir = ZwSoft.ZwCAD.Geometry.Vector3d.ZAxis;
             wzdir = wzdir.TransformBy(ucs);
             // The sine part is measured along the UCS Z axis crossed with xdir, so the sign
             // follows the UCS orientation.
-            return Atan(midPoint.DotProduct(wzdir.CrossProduct(xdir)), xCos);
+            return Atan(halfVector.DotProduct(wzdir.CrossProduct(xdir)), xCos);
         }
 
     }

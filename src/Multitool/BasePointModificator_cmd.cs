@@ -61,9 +61,9 @@ namespace Multitool
         /// <summary>
         /// Always returns OK; whatever PointSelector leaves in Selected is taken as the point.
         /// </summary>
-        private ErrorStatus askForBasePoint(string p)
+        private ErrorStatus askForBasePoint(string prompt)
         {
-            ZWLibrary.PointSelector px = new ZWLibrary.PointSelector(p);
+            ZWLibrary.PointSelector px = new ZWLibrary.PointSelector(prompt);
             px.Evaluate();
             _px = px.Selected;
             return ErrorStatus.OK;

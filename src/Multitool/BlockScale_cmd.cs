@@ -58,12 +58,12 @@ namespace Multitool
         }
         private ErrorStatus askForScale()
         {
-            DoubleSelector px = new DoubleSelector(MTool_Txt.Get("IDS_BlockScale_promptforscale"));
-            ErrorStatus es = px.Evaluate();
+            DoubleSelector selector = new DoubleSelector(MTool_Txt.Get("IDS_BlockScale_promptforscale"));
+            ErrorStatus es = selector.Evaluate();
             // A cancelled or invalid entry returns its status before _scale is set, leaving it at
             // zero.
             if (es != ErrorStatus.OK) { return es; }
-            _scale = px.Selected();
+            _scale = selector.Selected();
             return ErrorStatus.OK;
         }
         private  ErrorStatus askForBlocks()
